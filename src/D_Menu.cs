@@ -141,13 +141,13 @@ public class D_Menu : MonoBehaviour
             DevelopFireSpeed_(true);
             adsCd = 0;
         }
-        if (!LORVOTECBase.Instance.IsInsertReady())
+        if (!TJSDKBase.Instance.IsInsertReady())
         {
 
 
             return;
         }
-        LORVOTECBase.Instance.ShowInsert((b) => {
+        TJSDKBase.Instance.ShowInsert((b) => {
             if (b)
             {
                 DevelopFireSpeed_(true);
@@ -176,7 +176,7 @@ public class D_Menu : MonoBehaviour
         // failed.
         if (suc >= 0)
         {
-            LORVOTECBase.Instance.AnalyzeEvent("主界面强化射速");
+            TJSDKBase.Instance.AnalyzeEvent("主界面强化射速");
         }
     }
 
@@ -187,12 +187,12 @@ public class D_Menu : MonoBehaviour
             DevelopFireDamage_(true);
             adsCd = 0;
         }
-        if (!LORVOTECBase.Instance.IsInsertReady())
+        if (!TJSDKBase.Instance.IsInsertReady())
         {
 
             return;
         }
-        LORVOTECBase.Instance.ShowInsert((b) => {
+        TJSDKBase.Instance.ShowInsert((b) => {
             if (b)
             {
                 DevelopFireDamage_(true);
@@ -217,7 +217,7 @@ public class D_Menu : MonoBehaviour
         }
         if (suc >= 0)
         {
-            LORVOTECBase.Instance.AnalyzeEvent("主界面强化火力");
+            TJSDKBase.Instance.AnalyzeEvent("主界面强化火力");
         }
     }
 
@@ -228,12 +228,12 @@ public class D_Menu : MonoBehaviour
             DevelopMoneyP_(true);
             adsCd = 0;
         }
-        if (!LORVOTECBase.Instance.IsInsertReady())
+        if (!TJSDKBase.Instance.IsInsertReady())
         {
 
             return;
         }
-        LORVOTECBase.Instance.ShowInsert((b) => {
+        TJSDKBase.Instance.ShowInsert((b) => {
             if (b)
             {
                 DevelopMoneyP_(true);
@@ -258,7 +258,7 @@ public class D_Menu : MonoBehaviour
         }
         if (suc >= 0)
         {
-            LORVOTECBase.Instance.AnalyzeEvent("主界面强化金币");
+            TJSDKBase.Instance.AnalyzeEvent("主界面强化金币");
         }
     }
 
@@ -269,12 +269,12 @@ public class D_Menu : MonoBehaviour
             DevelopOffLineMoneyP_(true);
             adsCd = 0;
         }
-        if (!LORVOTECBase.Instance.IsInsertReady())
+        if (!TJSDKBase.Instance.IsInsertReady())
         {
 
             return;
         }
-        LORVOTECBase.Instance.ShowInsert((b) => {
+        TJSDKBase.Instance.ShowInsert((b) => {
             if (b)
             {
                 DevelopOffLineMoneyP_(true);
@@ -295,7 +295,7 @@ public class D_Menu : MonoBehaviour
         int suc = DevelopPub(ref d.OffLineMoneyP, ref d.Level_OffLineMoneyP, ref d.CostMoney_OffLineMoneyP, OffLineMoneyP, MoneyNext_OffLineMoneyP, (float v) => v + 10, "%", free);
         if (suc >= 0)
         {
-            LORVOTECBase.Instance.AnalyzeEvent("主界面强化离线金币");
+            TJSDKBase.Instance.AnalyzeEvent("主界面强化离线金币");
         }
     }
 

@@ -143,7 +143,7 @@ public class GameMenu : SingleMono<GameMenu>
             gameResult.PercentFinish.text = string.Format("{0}%已完成", (h * 100).ToString("0."));
             gameResult.Process.value = h;
 
-            LORVOTECBase.Instance.AnalyzeEvent("结算_没过关,完成度:" + h);
+            TJSDKBase.Instance.AnalyzeEvent("结算_没过关,完成度:" + h);
         }
         else
         {
@@ -155,13 +155,13 @@ public class GameMenu : SingleMono<GameMenu>
             gameResult.PercentFinish.text = string.Format("第{0}关通过", SingleMono<GameManager>.Instance.developData.GameLevel);
             gameResult.Process.value = 1;
 
-            LORVOTECBase.Instance.AnalyzeEvent("结算_过关:" + SingleMono<GameManager>.Instance.developData.GameLevel);
+            TJSDKBase.Instance.AnalyzeEvent("结算_过关:" + SingleMono<GameManager>.Instance.developData.GameLevel);
         }
     }
 
     public void Marking()
     {
-        LORVOTECBase.Instance.RateGame(channel);
+        TJSDKBase.Instance.RateGame(channel);
         // Marked as rated and rewarded as soon as the store page opens; whether a review was
         // posted is not checked.
         SingleMono<GameManager>.Instance.developData.hasMarking = true;
