@@ -116,6 +116,7 @@ namespace UnityEngine
             {
                 var property = base.CreateProperty(member, memberSerialization);
                 property.Readable = property.Writable = true;
+                property.ValueProvider = new EmptyForNull(property.ValueProvider, property.PropertyType);
                 return property;
             }
 
@@ -126,6 +127,20 @@ namespace UnityEngine
                 contract.DefaultCreatorNonPublic = false;
                 return contract;
             }
+        }
+
+        /// <summary>As the engine writes them, a null string is "" and a null array is empty.</summary>
+        class EmptyForNull : IValueProvider
+        {
+            readonly IValueProvider inner;
+            readonly Type type;
+
+            public EmptyForNull(IValueProvider inner, Type type) { this.inner = inner; this.type = type; }
+
+            public void SetValue(object target, object value) => inner.SetValue(target, value);
+
+            public object GetValue(object target) => inner.GetValue(target)
+                ?? (type == typeof(string) ? string.Empty : type.IsArray ? Array.CreateInstance(type.GetElementType(), 0) : null);
         }
 
         static readonly JsonSerializerSettings settings = new JsonSerializerSettings
