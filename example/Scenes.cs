@@ -134,7 +134,7 @@ public static class Scenes
     {
         var go = Obj(name, parent, 360, 130, active);
         go.AddComponent<Animator>();
-        Box(go, 60, 60, true);
+        Box(go, 40, 40, true);
         var player = go.AddComponent<Player>();
         var body = Add<Image>("Body", go.transform, 360, 130);
         var fighter = Add<Image>("Fighter", go.transform, 360, 150);
@@ -190,8 +190,8 @@ public static class Scenes
         ballGo.tag = "Ball";
         var ballImage = ballGo.AddComponent<Image>();
         ballGo.AddComponent<Animator>();
-        Body(ballGo, 60);
-        Box(ballGo, 70, 70);
+        Body(ballGo, 40);
+        Box(ballGo, 50, 50);
         var ball = ballGo.AddComponent<Ball>();
         ballGo.AddComponent<PhysicsAdjust>();
         Label("Number", ballGo.transform);
@@ -219,14 +219,14 @@ public static class Scenes
         var creater = Add<Creater>("Creater", canvas);
         creater.hardInfos = new[]
         {
-            new Creater.HardInfo { HardLevel = 0, HpA = new Vector3(3, 1), HpB = new Vector3(6, 2), FinishHpP = 2, FinishHpFixed = 10, SizeAllMaxInGame = new Vector3(3, 0.2f), CreateDelta = 1.5f, createStrs = new[] { 2, 1 } },
+            new Creater.HardInfo { HardLevel = 0, HpA = new Vector3(2, 1), HpB = new Vector3(5, 2), FinishHpP = 2, FinishHpFixed = 6, SizeAllMaxInGame = new Vector3(3, 0.2f), CreateDelta = 1.5f, createStrs = new[] { 2, 1 } },
             new Creater.HardInfo { HardLevel = 5, HpA = new Vector3(5, 2), HpB = new Vector3(10, 3), FinishHpP = 3, FinishHpFixed = 20, SizeAllMaxInGame = new Vector3(4, 0.2f), CreateDelta = 1.2f, createStrs = new[] { 3, 2, 1 } },
         };
         creater.LA = Obj("LA", canvas, 60, 950).transform;
         creater.LB = Obj("LB", canvas, 60, 1150).transform;
         creater.RA = Obj("RA", canvas, 660, 950).transform;
         creater.RB = Obj("RB", canvas, 660, 1150).transform;
-        creater.ballInitForce = 150;
+        creater.ballInitForce = 100;
         creater.ballPrefab = ball;
 
         // The bullet template comes before the cannon, so that its Start runs first.

@@ -1,5 +1,5 @@
 // Stand-in for the ad, analytics and rating SDK's facade. No ad network, analytics service or
-// store is reached: events and ad requests are printed, and an ad's answer comes on a later frame
+// store is reached: events and ad requests are printed, and an ad's answer comes two frames later
 // from the two public settings below.
 using System;
 using System.Collections.Generic;
@@ -62,14 +62,15 @@ public class TJSDKBase
     {
         Console.WriteLine("[SDK] " + kind + " ad plays");
         bool watched = AdWatched;
-        Engine.NextFrame(() =>
+        // The ad plays for a frame; its answer comes at the start of the frame after.
+        Engine.NextFrame(() => Engine.NextFrame(() =>
         {
             Console.WriteLine("[SDK] " + kind + " ad answers " + watched);
             if (callback != null)
             {
                 callback(watched);
             }
-        });
+        }));
     }
 
     public void RateGame(BelviNia.Rate.RateApp.Channel channel)
