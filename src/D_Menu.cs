@@ -85,8 +85,7 @@ public class D_Menu : MonoBehaviour
     {
         var d = SingleMono<GameManager>.Instance.developData;
         int costMoney = GetCostMoney(Level_X, CostMoney_X);
-        // Money is cast to int, so balances above int range are not compared correctly here.
-        if (!free && (int)d.Money - costMoney < 0)
+        if (!free && d.Money < (ulong)costMoney)
         {
             return costMoney - (int)d.Money;
         }
@@ -131,8 +130,7 @@ public class D_Menu : MonoBehaviour
     }
 
     /// <summary>
-    /// Development mode grants the upgrade directly but still goes on to the ad path, so a ready ad
-    /// can grant it a second time.
+    /// Development mode grants the upgrade directly and skips the ad.
     /// </summary>
     public void DevelopFireSpeed_ByAds()
     {
@@ -140,6 +138,7 @@ public class D_Menu : MonoBehaviour
         {
             DevelopFireSpeed_(true);
             adsCd = 0;
+            return;
         }
         if (!TJSDKBase.Instance.IsInsertReady())
         {
@@ -172,9 +171,7 @@ public class D_Menu : MonoBehaviour
         {
             Button_FireDamage.SetActive(true);
         }
-        // DevelopPub never returns negative, so this analytics event fires even when the purchase
-        // failed.
-        if (suc >= 0)
+        if (suc == 0)
         {
             TJSDKBase.Instance.AnalyzeEvent("主界面强化射速");
         }
@@ -186,6 +183,7 @@ public class D_Menu : MonoBehaviour
         {
             DevelopFireDamage_(true);
             adsCd = 0;
+            return;
         }
         if (!TJSDKBase.Instance.IsInsertReady())
         {
@@ -215,7 +213,7 @@ public class D_Menu : MonoBehaviour
         {
             Button_MoneyP.SetActive(true);
         }
-        if (suc >= 0)
+        if (suc == 0)
         {
             TJSDKBase.Instance.AnalyzeEvent("主界面强化火力");
         }
@@ -227,6 +225,7 @@ public class D_Menu : MonoBehaviour
         {
             DevelopMoneyP_(true);
             adsCd = 0;
+            return;
         }
         if (!TJSDKBase.Instance.IsInsertReady())
         {
@@ -256,7 +255,7 @@ public class D_Menu : MonoBehaviour
         {
             Button_OfflineMoneyP.SetActive(true);
         }
-        if (suc >= 0)
+        if (suc == 0)
         {
             TJSDKBase.Instance.AnalyzeEvent("主界面强化金币");
         }
@@ -268,6 +267,7 @@ public class D_Menu : MonoBehaviour
         {
             DevelopOffLineMoneyP_(true);
             adsCd = 0;
+            return;
         }
         if (!TJSDKBase.Instance.IsInsertReady())
         {
@@ -293,7 +293,7 @@ public class D_Menu : MonoBehaviour
         var d = SingleMono<GameManager>.Instance.developData;
 
         int suc = DevelopPub(ref d.OffLineMoneyP, ref d.Level_OffLineMoneyP, ref d.CostMoney_OffLineMoneyP, OffLineMoneyP, MoneyNext_OffLineMoneyP, (float v) => v + 10, "%", free);
-        if (suc >= 0)
+        if (suc == 0)
         {
             TJSDKBase.Instance.AnalyzeEvent("主界面强化离线金币");
         }

@@ -43,9 +43,8 @@ public static class DirectoryEX
         {
             //直接复制文件到目的文件夹
             string destFile = saveDirPath + "/" + Path.GetFileName(file);
-            // Existing files in the target are skipped, so the overwrite flag is never reached for
-            // them.
-            if (File.Exists(destFile))
+            // Existing files in the target are skipped unless overwriting.
+            if (!overwrite && File.Exists(destFile))
                 continue;
             File.Copy(file, destFile, overwrite);
         }
@@ -53,13 +52,11 @@ public static class DirectoryEX
         //获取所有子文件夹名称
         string[] directoryNames = Directory.GetDirectories(sourceDirPath);
 
-        // Subfolders are copied through the two-argument overload, so they always use overwrite
-        // false.
         foreach (string directoryName in directoryNames)
         {
             //目的子文件夹路径
             string directoryPath = saveDirPath + "/" + Path.GetFileName(directoryName);
-            DirectoryEX.Copy(directoryName, directoryPath);
+            DirectoryEX.Copy(directoryName, directoryPath, overwrite);
         }
     }
 }

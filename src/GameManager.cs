@@ -313,6 +313,7 @@ public class GameManager : SingleMonoDontDestroyOnLoad<GameManager>
 			// GameLevel rises before gameFinish is logged, so that event carries the new level,
 			// while AnalyzeEventEnd above used the old one.
 			developData.GameLevel++;
+			ToGameLvUp();
             TJSDKBase.Instance.AnalyzeEvent("gameFinish" + developData.GameLevel);
         }
 

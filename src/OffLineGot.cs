@@ -32,10 +32,9 @@ public class OffLineGot : SingleMono<OffLineGot>
                 {
                     if (b)
                     {
-                        // The popup stays open after a multiplied collect. Only the plain collect
-                        // button calls Close.
                         SingleMono<GameManager>.Instance.developData.Money += add * X;
                         SingleMono<GameManager>.Instance.SaveData(true);
+                        Close();
                         TJSDKBase.Instance.AnalyzeEvent("离线弹窗多倍收集", null);
                     }
                 });
