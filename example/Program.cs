@@ -107,7 +107,9 @@ public static class Program
         var button = Active().Select(g => g.GetComponent<Button>()).Where(b => b != null && b.name == name).Skip(index).FirstOrDefault();
         if (button != null)
         {
+            // The click comes in a frame, which then runs to its end.
             button.onClick.Invoke();
+            Engine.Frame();
         }
         else if (GUI.Drawn.Count(d => d == "[" + name + "]") > index)
         {

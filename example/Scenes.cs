@@ -423,13 +423,13 @@ public static class Scenes
         var content = Obj(name + "Content", go.transform).transform;
         picker.skinPrefab = Btn("Item", content).gameObject;
         picker.skinPrefab.SetActive(false);
-        Add<Image>("Lock", picker.skinPrefab.transform).gameObject.SetActive(false);
+        Label("Lock", picker.skinPrefab.transform, "locked").gameObject.SetActive(false);
         picker.countSkin = Label(name + "Count", go.transform);
         picker.unlockInfo = Label(name + "Info", go.transform);
         Btn(name + "Sure", go.transform, picker.Sure);
         Btn(name + "Close", go.transform, () => go.SetActive(false));
         var open = Btn(openName, ready, () => go.SetActive(true));
-        picker.NewSkinObj = Add<Image>(openName + "New", open.transform).gameObject;
+        picker.NewSkinObj = Label(openName + "New", open.transform, "new").gameObject;
         picker.NewSkinObj.SetActive(false);
         return picker;
     }
