@@ -108,7 +108,14 @@ public static class Program
         if (button != null)
         {
             // The click comes in a frame, which then runs to its end.
-            button.onClick.Invoke();
+            try
+            {
+                button.onClick.Invoke();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
             Engine.Frame();
         }
         else if (GUI.Drawn.Count(d => d == "[" + name + "]") > index)
@@ -133,7 +140,14 @@ public static class Program
             output.WriteLine("no menu " + type + " " + method);
             return;
         }
-        menu.Invoke(target, null);
+        try
+        {
+            menu.Invoke(target, null);
+        }
+        catch (TargetInvocationException e)
+        {
+            Debug.LogException(e.InnerException);
+        }
     }
 
     /// <summary>One line per active element, indented by depth, then what IMGUI drew.</summary>
