@@ -174,7 +174,7 @@ public class Creater : SingleMono<Creater> {
 	{
 		foreach (var i in balls)
 		{
-			i.ignoreDamage=true;
+			i.ignoreDamage=true;i.deathGotScore=false;
 			Destroy(i.gameObject);
 		}
 		balls.Clear();

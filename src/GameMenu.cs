@@ -91,6 +91,7 @@ public class GameMenu : SingleMono<GameMenu>
         // ready screen.
         if (needShowMarking)
         {
+            needShowMarking = false;
             NewPlayerMarking.gameObject.SetActive(true);
         }
 
