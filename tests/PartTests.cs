@@ -11,6 +11,14 @@ using Xunit;
 
 public class PartTests
 {
+    /// <summary>The turn around z, 0 to 360 degrees.</summary>
+    static float ZAngle(Quaternion q)
+    {
+        Vector3 r = q * Vector3.right;
+        float a = Mathf.Atan2(r.y, r.x) * Mathf.Rad2Deg;
+        return a < 0 ? a + 360 : a;
+    }
+
     static T[] Active<T>() where T : Component => Engine.Roots.SelectMany(g => g.GetComponentsInChildren<T>()).ToArray();
 
     static Creater Creater => SingleMono<Creater>.Instance;
@@ -140,15 +148,15 @@ public class PartTests
         Play.Do("press 400 150");
         Engine.Frame();
         Assert.Equal(400, player.transform.position.x, 1);
-        Assert.Equal(10, fighter.rotation.zAngle, 1);
-        Assert.Equal(0.8f, player.WheelL.transform.rotation.zAngle, 2);
-        Assert.Equal(0.8f, player.WheelR.transform.rotation.zAngle, 2);
+        Assert.Equal(10, ZAngle(fighter.rotation), 1);
+        Assert.Equal(0.8f, ZAngle(player.WheelL.transform.rotation), 2);
+        Assert.Equal(0.8f, ZAngle(player.WheelR.transform.rotation), 2);
         Engine.Frame();
-        Assert.Equal(0, fighter.rotation.zAngle, 1);
+        Assert.Equal(0, ZAngle(fighter.rotation), 1);
         Play.Do("press 300 150");
         Engine.Frame();
-        Assert.Equal(350, fighter.rotation.zAngle, 1);
-        Assert.Equal(358.8f, player.WheelL.transform.rotation.zAngle, 2);
+        Assert.Equal(350, ZAngle(fighter.rotation), 1);
+        Assert.Equal(358.8f, ZAngle(player.WheelL.transform.rotation), 2);
     }
 
     [Fact]

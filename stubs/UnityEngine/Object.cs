@@ -52,8 +52,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public Transform transform { get; }
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, true) { }
 
         internal GameObject(string name, bool addRoot)
@@ -96,7 +94,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-        public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
         internal IEnumerable<GameObject> Subtree(bool includeInactive)
@@ -144,7 +141,6 @@ namespace UnityEngine
         public string tag { get => go.tag; set => go.tag = value; }
 
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
@@ -171,7 +167,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled => enabledFlag && go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -203,7 +198,6 @@ namespace UnityEngine
             set => localPos = parentT == null ? value : value - parentT.position;
         }
 
-        public Vector3 localPosition { get => localPos; set => localPos = value; }
         public Quaternion rotation { get => rot; set => rot = value; }
         public Vector3 localScale { get => scale; set => scale = value; }
         public Vector3 up => rot * Vector3.up;

@@ -175,7 +175,7 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { Mouse0 = 323, Mouse1 = 324, Mouse2 = 325 }
+    public enum KeyCode { Mouse0 = 323, Mouse1 = 324 }
 
     public struct Touch
     {
@@ -193,7 +193,7 @@ namespace UnityEngine
         public static int touchCount => touchList.Count;
         public static Touch GetTouch(int index) => touchList[index];
         public static bool GetMouseButton(int button) => mouseButtonsHeld[button];
-        public static bool GetKey(KeyCode key) => key >= KeyCode.Mouse0 && key <= KeyCode.Mouse2 && mouseButtonsHeld[key - KeyCode.Mouse0];
+        public static bool GetKey(KeyCode key) => key >= KeyCode.Mouse0 && key <= KeyCode.Mouse1 && mouseButtonsHeld[key - KeyCode.Mouse0];
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0;
 
         internal static void Reset()
@@ -208,7 +208,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress => isDone ? 1 : 0;
     }
 
     public static class Screen
