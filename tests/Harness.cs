@@ -38,6 +38,23 @@ static class Play
 
     public static string Screen() => Do("show");
 
+    /// <summary>What the action printed (the SDK stand-in prints there).</summary>
+    public static string Printed(System.Action action)
+    {
+        var old = System.Console.Out;
+        var writer = new StringWriter();
+        System.Console.SetOut(writer);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            System.Console.SetOut(old);
+        }
+        return writer.ToString();
+    }
+
     public static GameManager.DevelopStr Data => SingleMono<GameManager>.Instance.developData;
 
     public static T Find<T>(string name = null) where T : Component =>

@@ -14,23 +14,6 @@ public class JobTests
 
     static bool Active(string name) => Play.Find<Transform>(name).gameObject.activeInHierarchy;
 
-    /// <summary>Runs the action with standard output captured (the SDK prints there).</summary>
-    static string Capture(Action action)
-    {
-        var old = Console.Out;
-        var output = new StringWriter();
-        Console.SetOut(output);
-        try
-        {
-            action();
-        }
-        finally
-        {
-            Console.SetOut(old);
-        }
-        return output.ToString();
-    }
-
     /// <summary>A ball of the given value, spawned by Creater and burst, scores its value.</summary>
     static void Score(ulong points)
     {
@@ -175,13 +158,13 @@ public class JobTests
         var player = SingleMono<Player>.Instance;
         ulong money = Play.Data.Money;
 
-        string output = Capture(() => Play.Do("click Next", "wait 0.2"));
+        string output = Play.Printed(() => Play.Do("click Next", "wait 0.2"));
         string trigger = Play.Find<Animator>("GameMenu").lastTrigger;
         Assert.Empty(Creater.GetComponentsInChildren<Gift>());
         Assert.True(player == null);
         Assert.Equal("Cannon(Clone)", SingleMono<Player>.Instance.name);
 
-        var ads = new[] { output }.Concat(Enumerable.Range(0, 5).Select(_ => Capture(() => Play.Do("click Next", "wait 0.2"))))
+        var ads = new[] { output }.Concat(Enumerable.Range(0, 5).Select(_ => Play.Printed(() => Play.Do("click Next", "wait 0.2"))))
             .Select(o => o.Contains("[SDK] interstitial ad plays")).ToArray();
         var shown = Enumerable.Range(0, ads.Length).Where(i => ads[i]).ToArray();
         Assert.Equal(2, shown.Length);
@@ -304,7 +287,7 @@ public class JobTests
         Assert.False(Active("RatePanel"));
         Play.Do("click Next");
         Assert.True(Active("RatePanel"));
-        string output = Capture(() => Play.Do("click Rate"));
+        string output = Play.Printed(() => Play.Do("click Rate"));
         Assert.Contains("[SDK] rate the game on", output);
         Assert.True(Play.Data.skinStrs[3].Enable);
         Assert.True(Play.Data.hasMarking);

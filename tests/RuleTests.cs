@@ -16,23 +16,6 @@ public class RuleTests
 
     static GameManager Gm => SingleMono<GameManager>.Instance;
 
-    /// <summary>What the action printed (the SDK stand-in prints there).</summary>
-    static string Printed(Action action)
-    {
-        var old = Console.Out;
-        var writer = new StringWriter();
-        Console.SetOut(writer);
-        try
-        {
-            action();
-        }
-        finally
-        {
-            Console.SetOut(old);
-        }
-        return writer.ToString();
-    }
-
     static T[] Under<T>(Component root) where T : Component => root.GetComponentsInChildren<T>(true);
 
     /// <summary>Boots, sets the rates, backdates the save and restarts on it.</summary>
@@ -59,12 +42,12 @@ public class RuleTests
     {
         Play.Boot();
         var d = Play.Data;
-        string log = Printed(() => Play.Do("click UpFireSpeed"));
+        string log = Play.Printed(() => Play.Do("click UpFireSpeed"));
         Assert.Equal((1, 2, 0, 0UL), (d.Level_FireSpeed, d.FireSpeed, d.CostMoney_FireSpeed, d.Money));
         Assert.DoesNotContain("[SDK] event 主界面强化射速", log);
 
         d.Money = 1;
-        log = Printed(() => Play.Do("click UpFireSpeed"));
+        log = Play.Printed(() => Play.Do("click UpFireSpeed"));
         Assert.Contains("[SDK] event 主界面强化射速", log);
         Assert.Equal((2, 3, 1, 0UL), (d.Level_FireSpeed, d.FireSpeed, d.CostMoney_FireSpeed, d.Money));
         Assert.Equal("3/s", Play.Text("FireSpeed"));
@@ -74,7 +57,7 @@ public class RuleTests
         d.Level_FireSpeed = 30;
         d.CostMoney_FireSpeed = 100;
         d.Money = 107;
-        log = Printed(() => Play.Do("click UpFireSpeed"));
+        log = Play.Printed(() => Play.Do("click UpFireSpeed"));
         Assert.Equal((30, 3, 100, 107UL), (d.Level_FireSpeed, d.FireSpeed, d.CostMoney_FireSpeed, d.Money));
         Assert.DoesNotContain("主界面强化射速", log);
         d.Money = 108;
@@ -98,7 +81,7 @@ public class RuleTests
     {
         Play.Boot();
         Gm.DevelopmentMode = true;
-        string log = Printed(() =>
+        string log = Play.Printed(() =>
         {
             Play.Do("click AdFireSpeed");
             Engine.Run(0.5f);
@@ -345,7 +328,7 @@ public class RuleTests
         info.Add<int>("k", v => calls.Add("a" + v));
         info.Add<int>("k", v => throw new InvalidOperationException("boom1"));
         info.Add<int>("k", v => calls.Add("c" + v));
-        string log = Printed(() =>
+        string log = Play.Printed(() =>
         {
             info.Run("k");
             info.Run("k", 5);
