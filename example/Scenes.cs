@@ -58,6 +58,10 @@ public static class Scenes
         return button;
     }
 
+    /// <summary>One of a pair of toggle buttons: runs the action, hides itself and shows the other.</summary>
+    static void Swap(GameObject from, GameObject to, UnityAction action) =>
+        from.GetComponent<Button>().onClick.AddListener(() => { action(); from.SetActive(false); to.SetActive(true); });
+
     static BoxCollider2D Box(GameObject go, float width, float height, bool trigger = false)
     {
         var box = go.AddComponent<BoxCollider2D>();
@@ -319,8 +323,8 @@ public static class Scenes
 
         menu.voiceOn = Btn("SoundOn", menu.transform).gameObject;
         menu.voiceOff = Btn("SoundOff", menu.transform).gameObject;
-        menu.voiceOn.GetComponent<Button>().onClick.AddListener(() => { menu.VoiceOff(); menu.voiceOn.SetActive(false); menu.voiceOff.SetActive(true); });
-        menu.voiceOff.GetComponent<Button>().onClick.AddListener(() => { menu.VoiceOn(); menu.voiceOff.SetActive(false); menu.voiceOn.SetActive(true); });
+        Swap(menu.voiceOn, menu.voiceOff, menu.VoiceOff);
+        Swap(menu.voiceOff, menu.voiceOn, menu.VoiceOn);
 
         // Ready panel: start, upgrades, pickers, unlock all
         var ready = Obj("Ready", menu.transform).transform;
@@ -333,8 +337,8 @@ public static class Scenes
         var weaponPicker = Picker("WeaponPicker", canvas, SkinSelect.SkinType.SkinWeapon, "Weapons", ready);
         skinPicker.randomSkinOn = Btn("RandomOn", skinPicker.transform).gameObject;
         skinPicker.randomSkinOff = Btn("RandomOff", skinPicker.transform).gameObject;
-        skinPicker.randomSkinOn.GetComponent<Button>().onClick.AddListener(() => { skinPicker.RandomSkinTrun(false); skinPicker.randomSkinOn.SetActive(false); skinPicker.randomSkinOff.SetActive(true); });
-        skinPicker.randomSkinOff.GetComponent<Button>().onClick.AddListener(() => { skinPicker.RandomSkinTrun(true); skinPicker.randomSkinOff.SetActive(false); skinPicker.randomSkinOn.SetActive(true); });
+        Swap(skinPicker.randomSkinOn, skinPicker.randomSkinOff, () => skinPicker.RandomSkinTrun(false));
+        Swap(skinPicker.randomSkinOff, skinPicker.randomSkinOn, () => skinPicker.RandomSkinTrun(true));
         skinPicker.passWord = Label("Code", skinPicker.transform);
         Btn("Redeem", skinPicker.transform, skinPicker.PassWordTry);
         var code = skinPicker.gameObject.AddComponent<CodeGiftLocal>();

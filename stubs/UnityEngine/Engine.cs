@@ -157,8 +157,11 @@ namespace UnityEngine
             SceneManagement.SceneManager.Reset();
         }
 
+        /// <summary>Active objects in hierarchy order.</summary>
+        internal static GameObject[] ActiveObjects() => roots.ToArray().SelectMany(t => t.go.Subtree(false)).ToArray();
+
         internal static IEnumerable<MonoBehaviour> LiveBehaviours() =>
-            roots.ToArray().SelectMany(t => t.go.Subtree(false)).SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(q => q.live).ToArray();
+            ActiveObjects().SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(q => q.live).ToArray();
 
         static void Guard(Action action)
         {

@@ -52,7 +52,7 @@ namespace UnityEngine
 
         internal static void Simulate(float dt)
         {
-            var objects = Engine.Roots.SelectMany(g => g.Subtree(false)).ToArray();
+            var objects = Engine.ActiveObjects();
             foreach (var body in objects.SelectMany(g => g.components.OfType<Rigidbody2D>()))
             {
                 body.velocity += gravity * body.gravityScale * dt;
