@@ -69,7 +69,7 @@ public static class Program
                 Engine.Frame();
                 Input.mouseButtonsHeld[1] = false;
                 Input.axes.Clear();
-                foreach (var look in Active().SelectMany(g => g.GetComponents<SmoothMouseLook>()))
+                foreach (var look in Engine.ActiveObjects().SelectMany(g => g.GetComponents<SmoothMouseLook>()))
                 {
                     output.WriteLine(look.name + " turned to " + look.transform.rotation);
                 }
@@ -78,7 +78,7 @@ public static class Program
                 Click(words[1], words.Length > 2 ? int.Parse(words[2]) : 0, output);
                 break;
             case "type":
-                var box = Active().Select(g => g.GetComponent<Text>()).FirstOrDefault(t => t != null && t.name == words[1]);
+                var box = Engine.ActiveObjects().Select(g => g.GetComponent<Text>()).FirstOrDefault(t => t != null && t.name == words[1]);
                 if (box == null)
                 {
                     output.WriteLine("no text " + words[1]);
@@ -99,12 +99,9 @@ public static class Program
         return true;
     }
 
-    /// <summary>Active objects in hierarchy order.</summary>
-    static GameObject[] Active() => Engine.Roots.SelectMany(g => g.GetComponentsInChildren<Transform>()).Select(t => t.gameObject).ToArray();
-
     static void Click(string name, int index, TextWriter output)
     {
-        var button = Active().Select(g => g.GetComponent<Button>()).Where(b => b != null && b.name == name).Skip(index).FirstOrDefault();
+        var button = Engine.ActiveObjects().Select(g => g.GetComponent<Button>()).Where(b => b != null && b.name == name).Skip(index).FirstOrDefault();
         if (button != null)
         {
             // The click comes in a frame, which then runs to its end.
@@ -153,15 +150,15 @@ public static class Program
     /// <summary>One line per active element, indented by depth, then what IMGUI drew.</summary>
     static void Show(TextWriter output)
     {
-        foreach (var go in Active())
+        foreach (var go in Engine.ActiveObjects())
         {
-            string line = go.GetComponent<Button>() != null ? "[" + go.name + "]" : go.name;
+            bool shown = go.GetComponent<Button>() != null;
+            string line = shown ? "[" + go.name + "]" : go.name;
             var text = go.GetComponent<Text>();
             var slider = go.GetComponent<Slider>();
             var image = go.GetComponent<Image>();
             var animator = go.GetComponent<Animator>();
             var box = go.GetComponent<BoxCollider2D>();
-            bool shown = go.GetComponent<Button>() != null;
             if (text != null) { line += ": \"" + text.text.Replace("\n", "\\n") + "\""; shown = true; }
             if (slider != null) { line += " = " + slider.value.ToString("0.00", CultureInfo.InvariantCulture); shown = true; }
             if (image != null && image.fillAmount < 1) { line += " fill " + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture); shown = true; }

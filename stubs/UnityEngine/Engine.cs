@@ -158,7 +158,7 @@ namespace UnityEngine
         }
 
         /// <summary>Active objects in hierarchy order.</summary>
-        internal static GameObject[] ActiveObjects() => roots.ToArray().SelectMany(t => t.go.Subtree(false)).ToArray();
+        public static GameObject[] ActiveObjects() => roots.ToArray().SelectMany(t => t.go.Subtree(false)).ToArray();
 
         internal static IEnumerable<MonoBehaviour> LiveBehaviours() =>
             ActiveObjects().SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(q => q.live).ToArray();
