@@ -148,7 +148,7 @@ public class Creater : SingleMono<Creater> {
 		var developData=SingleMono<GameManager>.Instance.developData;
 		HardLevel=developData.GameLevel;
 		LevelProcessFact.y=LevelProcess.y*
-			(1-(developData.TryMoreHelp*0.15f>0?0: 1+developData.TryMoreHelp*0.05f>6?6:developData.TryMoreHelp));
+			(1-(developData.TryMoreHelp>6?6:developData.TryMoreHelp)*0.05f);
 		
 		LevelProcessFact.x=0;
 	}

@@ -114,7 +114,7 @@ public class GameManager : SingleMonoDontDestroyOnLoad<GameManager>
 			// The self-assignment runs the setter with InitFinish now true. It refreshes MoneyShow
 			// and re-notifies UnLockManager with an unchanged MoneyCostAll.
 			developData.Money = developData.Money;
-			ulong v = (ulong)now_last.TotalMinutes;
+			ulong v = now_last.TotalMinutes > 0 ? (ulong)now_last.TotalMinutes : 0;
 
 			if (v != 0)
 			{

@@ -27,14 +27,15 @@ public class MoneyShow : SingleMono<MoneyShow>
         StartCoroutine(UpdateInfo());
     }
     /// <summary>
-    /// Every half second of real time, re-reads the saved money and snaps both ends of the
-    /// animation to it. This keeps the text in sync even if nothing calls OnAdd or SetValue.
+    /// Every half second of real time, unless a count animation runs, re-reads the saved money and
+    /// snaps both ends of the animation to it. This keeps the text in sync even if nothing calls OnAdd or SetValue.
     /// </summary>
     IEnumerator UpdateInfo()
     {
         while (true)
         {
             yield return new WaitForSecondsRealtime(.5f);
+            if (t / During <= 1) continue;
             text.text = NumberBigToString(SingleMono<GameManager>.Instance.developData.Money);
             sour = tar = SingleMono<GameManager>.Instance.developData.Money;
         }

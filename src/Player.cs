@@ -154,6 +154,8 @@ public class Player : SingleMono<Player>
         }
         if (attack != null)
             StopCoroutine(attack);
+        if (cBeReliveEffect != null)
+            StopCoroutine(cBeReliveEffect);
     }
 
     /// <summary>

@@ -137,6 +137,18 @@ public class JobTests
         Assert.Equal(GameManager.GameState.Result, Gm.gameState);
         Assert.EndsWith("%已完成", Play.Text("ResultPercent"));
         Assert.Equal("最高分:2", Play.Text("ResultBest"));
+
+        // A round that ends under the shield stops its flash, colours reset.
+        Play.Do("click Next", "wait 0.5", "click Start", "wait 0.2");
+        HitCannon();
+        Play.Do("click Relive");
+        Engine.Run(0.5f);
+        Gm.ChangeState(GameManager.GameState.Result);
+        for (int i = 0; i < 10; i++)
+        {
+            Engine.Run(0.1f);
+            Assert.All(SingleMono<Player>.Instance.reliveFlashTargets, image => Assert.Equal(Color.white, image.color));
+        }
     }
 
     [Fact]

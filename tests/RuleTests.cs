@@ -401,7 +401,9 @@ public class RuleTests
         Play.Data.TryMoreHelp = 2;
         Play.Data.FireSpeed = 12;
         Play.Do("click Start");
-        var balls = SingleMono<Creater>.Instance.balls;
+        var creater = SingleMono<Creater>.Instance;
+        Assert.Equal(0.9, creater.LevelProcessFact.y / creater.LevelProcess.y, 4); // 5% off per failure
+        var balls = creater.balls;
         for (int i = 0; i < 600 && Gm.gameState != GameManager.GameState.Result; i++)
         {
             // the player follows the first ball
