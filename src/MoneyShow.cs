@@ -28,7 +28,8 @@ public class MoneyShow : SingleMono<MoneyShow>
     }
     /// <summary>
     /// Every half second of real time, unless a count animation runs, re-reads the saved money and
-    /// snaps both ends of the animation to it. This keeps the text in sync even if nothing calls OnAdd or SetValue.
+    /// snaps both ends of the animation to it. This keeps the text in sync even if nothing calls
+    /// OnAdd or SetValue.
     /// </summary>
     IEnumerator UpdateInfo()
     {
